@@ -18,7 +18,10 @@ public static class Host
     static readonly Dictionary<string, (GameObject target, string method, object value)> presses = new Dictionary<string, (GameObject, string, object)>();
     static int placed;
 
-    /// <summary>Drops every object and loads the first scene, as the engine does at launch.</summary>
+    /// <summary>
+    /// Drops every object and loads the first scene, as the engine does at launch. Static fields keep
+    /// their values within one process, so the first AdsManager stays the game's ads handle.
+    /// </summary>
     public static void Start()
     {
         Engine.Reset();

@@ -30,8 +30,15 @@ public class AdsManager : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        // LevelManager reaches ads only through this static handle. The last AdsManager to start
-        // replaces it.
+        // LevelManager reaches ads only through this static handle. The first AdsManager to start
+        // keeps it; a copy made when its scene loads again clears isAdLoaded for the next level
+        // choice and destroys itself, so no handlers are added twice.
+        if (_adsManager != null)
+        {
+            _adsManager.isAdLoaded = false;
+            Destroy(gameObject);
+            return;
+        }
         _adsManager = this;
         isAdLoaded = false;
         _adMobRewardVideo = RewardBasedVideoAd.Instance;

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -104,11 +105,20 @@ public class GameTests
         PlayerPrefs.SetInt("Active_Levels", 3);
         Host.Start();
         Do("click play");
+        Do("click level1");
+        Do("click nextScene");
         Do(ads);
         Do("click level3");
         Assert.Contains(shown, output.ToString());
+        Assert.Equal(ads == "ads rewarded" ? 1 : 0, Regex.Matches(output.ToString(), "HandleRewardBasedVideoRewarded").Count);
         Assert.Equal("Scene-3", Scene);
         Assert.Equal(3, PlayerPrefs.GetInt("Selected_Level"));
+
+        Do("ads");
+        Do("click nextScene");
+        Do("click level2");
+        Do("wait 1.1");
+        Assert.Equal("Scene-2", Scene);
     }
 
     [Fact]
