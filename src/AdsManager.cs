@@ -248,11 +248,9 @@ public class AdsManager : MonoBehaviour
     /// </summary>
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
     {
-        string type = args.Type;
-        double amount = args.Amount;
         PlayerPrefs.SetInt("Selected_Level", LevelManager.Static._levelNum);
         SceneManager.LoadScene("Scene-" + LevelManager.Static._levelNum);
-        print("HandleRewardBasedVideoRewarded event received for "+ amount.ToString() + " " + type);
+        print("HandleRewardBasedVideoRewarded event received for "+ args.Amount.ToString() + " " + args.Type);
     }
 
     public void HandleRewardBasedVideoClosed(object sender, EventArgs args)

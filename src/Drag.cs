@@ -102,8 +102,7 @@ public class Drag : MonoBehaviour
         {
             if (gameObject.tag.Equals("PlaceItem"))
             {
-                string nameStr = gameObject.name;
-                string[] str = nameStr.Split('#');
+                string[] str = gameObject.name.Split('#');
                 Scene_2.Static._objName = str[0];
                 Scene_2.Static.num = str[1];
                 GameObject.Find(str[0] + str[1]).GetComponent<SpriteRenderer>().sortingOrder = 2;

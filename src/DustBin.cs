@@ -99,8 +99,7 @@ public class DustBin : MonoBehaviour
             }
             else if (_scene.name.Equals("Scene-2") || _scene.name.Equals("Scene-5"))
             {
-                GameObject[] _objects = GameObject.FindGameObjectsWithTag("PlaceItem");
-                foreach (var item in _objects)
+                foreach (var item in GameObject.FindGameObjectsWithTag("PlaceItem"))
                 {
                     item.GetComponent<Animator>().enabled = true;
                     item.AddComponent<Drag>();
