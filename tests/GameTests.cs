@@ -9,7 +9,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>The jobs of the design, played through the Host as a player would.</summary>
+/// <summary>The game played through the Host as a player would.</summary>
 public class GameTests
 {
     readonly StringWriter output = new StringWriter();
